@@ -543,6 +543,7 @@ public class scr_Game : MonoBehaviour
             SpawnStage(i);
             scr_cup[i].Init(SpawnCollectables(i));
         }
+        scr_Cup.SetRand(0);
         SetEnvironment();
     }
     void SpawnStage(int i)
@@ -1175,7 +1176,7 @@ public class scr_Game : MonoBehaviour
             // one-second grace period.
             img_fillRevive.fillAmount = t / 3;
 
-            if (t >= 4 && !isu2)
+            if (t >= 4)
             {
                 obj_Revive.SetActive(false);
                 End(won);

@@ -1,0 +1,33 @@
+// Helpers for the tests: a fresh start of the host on its own save folder.
+using System;
+using System.IO;
+using System.Linq;
+using GameHost;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Play
+{
+    public static string Dir() => Directory.CreateTempSubdirectory("game-test").FullName;
+
+    public static string Start(string dir = null, int seed = 1)
+    {
+        AdsRecord.VideosUnavailable = false;
+        Debug.exceptions.Clear();
+        Host.Start(dir ?? Dir(), seed);
+        return Host.Screen();
+    }
+
+    public static GameObject Find(string name) => EngineRuntime.AllObjects().First(g => g.name == name);
+
+    // Plays the running level from the tap to the win panel, holding the scoop straight.
+    public static string WinLevel()
+    {
+        Host.Do("tap 360");
+        string s = "";
+        for (int i = 0; i < 120 && !scr_Game.obj_winS.activeSelf; i++) s = Host.Do("wait 0.5");
+        return s;
+    }
+}
