@@ -39,9 +39,11 @@ namespace GameHost
             perm.mat_baum1 = Mat("mat_baum1"); perm.mat_baum2 = Mat("mat_baum2"); perm.mat_baum3 = Mat("mat_baum3");
             perm.txt_baum1 = Texs("baum1_", 5); perm.txt_baum2 = Texs("baum2_", 5); perm.txt_baum3 = Texs("baum3_", 5);
 
+            // The shop comes first: MyShop builds its items on Start, before scr_Game's first check.
+            var player = BuildPlayer();
+            var shop = BuildShop(player, sounds);
             var game = Obj("GameManager", null).AddComponent<scr_Game>();
-            var player = BuildPlayer(game);
-            var shop = BuildShop(game, player, sounds);
+            player.scr_game = game;
             BuildUi(game, perm, sounds, shop, coinCam);
             BuildLevel(game);
             game.perm_ = perm;
@@ -52,7 +54,7 @@ namespace GameHost
             game.color11 = new Color(1, 1, 1, 0.5f);
         }
 
-        static scr_Player BuildPlayer(scr_Game game)
+        static scr_Player BuildPlayer()
         {
             var g = Obj("Player", null, typeof(Rigidbody));
             g.tag = "Player";
@@ -74,11 +76,10 @@ namespace GameHost
             var vac = Obj("Staubsauger", null, new Vector3(0, 0, 4.5f), typeof(scr_Staubsauger));
             Box(vac, Vector3.zero, new Vector3(8, 4, 8), true);
             p.tr_targetStaubsauger = vac.transform;
-            p.scr_game = game;
             return p;
         }
 
-        static scr_Shop BuildShop(scr_Game game, scr_Player player, scr_Sounds sounds)
+        static scr_Shop BuildShop(scr_Player player, scr_Sounds sounds)
         {
             var shopCam = Off(Obj("ShopCam", null, typeof(Camera)));
             var stage = Obj("ShopStage", null);

@@ -48,6 +48,7 @@ namespace GameHost
             var w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (w.Length == 0) return Screen();
             float F(int i) => float.Parse(w[i], CultureInfo.InvariantCulture);
+            int loads = EngineRuntime.ScenesLoaded;
             switch (w[0])
             {
                 case "tap":
@@ -86,6 +87,8 @@ namespace GameHost
                 default:
                     return "commands: tap X | drag X1 X2 S | press NAME | swipe NAME DX | key K [S] | wait S\n";
             }
+            // A new scene starts its scripts in its first frame.
+            if (EngineRuntime.ScenesLoaded != loads) EngineRuntime.Frame();
             return Screen();
         }
 

@@ -16,7 +16,7 @@ namespace GameHost
             Obj("Perm", null).AddComponent<scr_Perm>();
             var canvas = Obj("Canvas", null, typeof(RectTransform), typeof(Canvas));
             var map = Obj("Map", null).AddComponent<scr_Map>();
-            map.allobjects = Enumerable.Range(1, 8).Select(i => Off(Obj("MapPiece" + i, null))).ToArray();
+            map.allobjects = Enumerable.Range(1, 8).Select(i => Off(Label("MapPiece" + i, canvas.transform, "piece " + i).gameObject)).ToArray();
             map.txt_gemsOut = Label("txt_gemsOut", canvas.transform);
             map.txt_gems = Label("txt_gems", canvas.transform);
             map.but_Buy = Btn("but_Buy", canvas.transform, map, "Buy");

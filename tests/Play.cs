@@ -26,8 +26,7 @@ static class Play
     public static string WinLevel()
     {
         Host.Do("tap 360");
-        string s = "";
-        for (int i = 0; i < 120 && !scr_Game.obj_winS.activeSelf; i++) s = Host.Do("wait 0.5");
-        return s;
+        for (int i = 0; i < 120 && !scr_Game.obj_winS.activeSelf; i++) Host.Wait(0.5f);
+        return Host.Do("wait 3");
     }
 }
