@@ -30,3 +30,17 @@ static class Play
         return Host.Do("wait 3");
     }
 }
+
+static class Saved
+{
+    // A fresh start on a save that holds this level (and these gems).
+    public static string Level(int level, int gems = 0, string dir = null)
+    {
+        dir ??= Play.Dir();
+        Play.Start(dir);
+        scr_Perm.i_level = level;
+        scr_Perm.i_gems = gems;
+        scr_Perm.Save();
+        return Play.Start(dir);
+    }
+}
