@@ -100,10 +100,7 @@ public class GameJobsTests
         Host.Do("tap 360");
         Host.Do("press but_NoThanksFree");
         Play.WinLevel();
-        Host.Wait(1.5f);
-        Host.Do("press but_NoThanks");
-        string screen = Host.Do("wait 4");
-        Assert.Contains("Chest9", screen);
+        Assert.Contains("Chest9", Play.ClaimPlainly());
         Assert.Equal(0, PlayerPrefs.GetInt("keyCounts"));
         int gems = scr_Perm.i_gems;
         for (int i = 1; i <= 3; i++) Host.Do("press Chest" + i);
@@ -124,9 +121,7 @@ public class GameJobsTests
     {
         Saved.Level(1);
         Play.WinLevel();
-        Host.Wait(1);
-        Host.Do("press but_NoThanks");
-        string screen = Host.Do("wait 4");
+        string screen = Play.ClaimPlainly();
         Assert.Contains("modelNameText", screen);
         Assert.Equal(4, PlayerPrefs.GetInt("modelIndex"));
         Assert.Equal(4, scr_Game.instance.currentModels.Count);

@@ -29,6 +29,14 @@ static class Play
         for (int i = 0; i < 120 && !scr_Game.obj_winS.activeSelf; i++) Host.Wait(0.5f);
         return Host.Do("wait 3");
     }
+
+    // "No thanks" on the win panel once it shows, then the coins and what comes after them.
+    public static string ClaimPlainly()
+    {
+        Host.Wait(1.5f);
+        Host.Do("press but_NoThanks");
+        return Host.Do("wait 4");
+    }
 }
 
 static class Saved
