@@ -144,4 +144,34 @@ public class ShopMapTests
         Assert.Equal(1, scr_Perm.i_shopCoin);
         Assert.Equal(1, scr_Map.index);
     }
+
+    [Fact]
+    public void BuyOrSelectBuysAtSevenFiftyAndChangeSkinSelectionWraps()
+    {
+        Saved.Level(1, 1000);
+        var shop = Play.Find("pan_Shop").GetComponent<scr_Shop>();
+        var shown = Enumerable.Range(0, 18).Select(i => shop.tr_parent.GetChild(i).gameObject).ToArray();
+        shop.ChangeSkinSelection(false);
+        Assert.True(shown[17].activeSelf);
+        Assert.False(shown[0].activeSelf);
+        shop.ChangeSkinSelection(true);
+        Assert.True(shown[0].activeSelf);
+        Assert.Contains("button", AudioSource.played);
+
+        shop.BuyOrSelect(7);
+        Assert.Equal(250, scr_Perm.i_gems);
+        Assert.Contains(7, scr_Shop.skins);
+        Assert.Equal(7, scr_Shop.i_selectedSkin);
+        Assert.Contains("buy", AudioSource.played);
+        shop.BuyOrSelect(8);
+        Assert.Equal(250, scr_Perm.i_gems);
+        Assert.DoesNotContain(8, scr_Shop.skins);
+        Assert.Equal(7, scr_Shop.i_selectedSkin);
+
+        shop.BuyOrSelect(0);
+        Assert.Equal(0, scr_Shop.i_selectedSkin);
+        Assert.True(Play.Find("Skins").transform.GetChild(0).gameObject.activeSelf);
+        Assert.False(Play.Find("Skins").transform.GetChild(7).gameObject.activeSelf);
+        Assert.False(Play.Find("ShopStage").activeSelf);
+    }
 }

@@ -52,12 +52,20 @@ namespace UnityEngine
 
     public struct Resolution { public int width, height; }
 
+    // A change of the mode or the resolution takes effect at the end of the frame, as on a device.
     public static class Screen
     {
         public static int width = 720, height = 1280;
-        public static bool fullScreen = true;
+        static bool full = true;
+        static (int w, int h, bool full)? pending;
+        public static bool fullScreen { get => full; set => pending = (pending?.w ?? width, pending?.h ?? height, value); }
         public static Resolution currentResolution => new Resolution { width = 720, height = 1280 };
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+        public static void SetResolution(int w, int h, bool fullscreen) => pending = (w, h, fullscreen);
+        internal static void EndFrame()
+        {
+            if (pending is var (w, h, f)) { width = w; height = h; full = f; }
+            pending = null;
+        }
     }
 
     public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, OSXPlayer, WebGLPlayer, Android, IPhonePlayer }
