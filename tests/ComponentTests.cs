@@ -78,6 +78,22 @@ public class ComponentTests
     }
 
     [Fact]
+    public void VacuumPullsBallsTowardItsCentre()
+    {
+        var vac = Obj("Staubsauger", typeof(scr_Staubsauger));
+        Box(vac.AddComponent<BoxCollider>(), new Vector3(8, 4, 8), true);
+        var ball = Ball(new Vector3(3, 1, 3), 11);
+        ball.tag = "Ball";
+        var enemy = Ball(new Vector3(-2, 1, 0), 11);
+        EngineRuntime.Frame();
+        var v = ball.GetComponent<Rigidbody>().velocity;
+        Assert.Equal(15, v.magnitude, 3);
+        Assert.Equal(0, v.y);
+        Assert.True(v.x < 0 && v.z < 0);
+        Assert.Equal(Vector3.zero, enemy.GetComponent<Rigidbody>().velocity);
+    }
+
+    [Fact]
     public void WallHidesWhatItTouchesButThePlayer()
     {
         var wall = Obj("Enemy2", typeof(BoxCollider));

@@ -34,6 +34,10 @@ public class GameJobsTests
         Assert.True(scr_Player.bl_move);
         Host.Do("wait 1");
         Assert.True(scr_Player.tr.position.z > 5);
+        Assert.InRange(Camera.main.transform.position.z - scr_Player.tr.position.z, -26.1f, -24.9f);
+        float z = scr_Player.tr.position.z;
+        Host.Do("key S 0.5");
+        Assert.True(scr_Player.tr.position.z - z > 50);
     }
 
     [Fact]
@@ -110,6 +114,11 @@ public class GameJobsTests
         Assert.False(Play.Find("Chest4").GetComponent<Chest>().isOpen);
         Host.Do("press but_ExtraKeys");
         Assert.Equal(3, Play.Find("chestPanel").GetComponent<MyChestPanel>().keyCount);
+        Chest.chestNum = 8;
+        Host.Do("press Chest5");
+        Assert.Contains(MyChestPanel.bigRewSkinID, scr_Shop.skins);
+        Assert.InRange(MyChestPanel.bigRewSkinID, 12, 17);
+        Assert.Contains("bigReward: NEW SKIN", Host.Screen());
         Host.Wait(2.5f);
         Assert.Contains("Giggle", Play.Find("Chest9").GetComponent<Animator>().triggers);
         Host.Do("press but_NoThanksChest");
