@@ -59,7 +59,7 @@ namespace UnityEngine
         static bool full = true;
         static (int w, int h, bool full)? pending;
         public static bool fullScreen { get => full; set => pending = (pending?.w ?? width, pending?.h ?? height, value); }
-        public static Resolution currentResolution => new Resolution { width = 720, height = 1280 };
+        public static Resolution currentResolution = new Resolution { width = 720, height = 1280 };
         public static void SetResolution(int w, int h, bool fullscreen) => pending = (w, h, fullscreen);
         internal static void EndFrame()
         {
