@@ -15,6 +15,7 @@ public class ComponentTests
         Debug.exceptions.Clear();
         AudioSource.played.Clear();
         AdsRecord.Shown.Clear();
+        UnityEngine.Random.InitState(7);
     }
 
     static GameObject Obj(string name, params Type[] components) => new GameObject(name, components);
@@ -85,7 +86,7 @@ public class ComponentTests
         var ball = Ball(new Vector3(3, 1, 3), 11);
         ball.tag = "Ball";
         var enemy = Ball(new Vector3(-2, 1, 0), 11);
-        EngineRuntime.Frame();
+        EngineRuntime.Run(0.05f);
         var v = ball.GetComponent<Rigidbody>().velocity;
         Assert.Equal(15, v.magnitude, 3);
         Assert.Equal(0, v.y);

@@ -123,6 +123,7 @@ public class GameJobsTests
         Assert.Contains("Giggle", Play.Find("Chest9").GetComponent<Animator>().triggers);
         Host.Do("press but_NoThanksChest");
         Assert.Contains("txt_level: 第 4 关", Host.Screen());
+        Assert.Empty(Debug.exceptions);
     }
 
     [Fact]

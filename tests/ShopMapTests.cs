@@ -143,6 +143,7 @@ public class ShopMapTests
         Assert.Equal(2, scr_Shop.skins.Count);
         Assert.Equal(1, scr_Perm.i_shopCoin);
         Assert.Equal(1, scr_Map.index);
+        Assert.Empty(Debug.exceptions);
     }
 
     [Fact]
