@@ -60,7 +60,7 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform target, float endValue, float duration) => target.DOScale(Vector3.one * endValue, duration);
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration) =>
             To(target, duration, () => target.localScale, v => target.localScale = v, endValue);
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration) =>
+        internal static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration) =>
             To(target, duration, () => target.localPosition, v => target.localPosition = v, endValue);
         static Tweener To(Transform target, float duration, Func<Vector3> get, Action<Vector3> set, Vector3 endValue)
         {

@@ -90,7 +90,6 @@ namespace UnityEngine
             list.AddRange(g.components.OfType<T>());
             foreach (Transform child in g.transform) Collect(child.gameObject, list, includeInactive);
         }
-        public bool CompareTag(string t) => tag == t;
 
         public static GameObject Find(string name)
         {

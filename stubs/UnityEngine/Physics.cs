@@ -147,7 +147,7 @@ namespace UnityEngine
             if (body[to] != null && body[to].gameObject != to.gameObject) targets.Add(body[to].gameObject);
             foreach (var g in targets)
                 foreach (var c in g.components.OfType<Behaviour>().ToList())
-                    if (!c.destroyed) EngineRuntime.Send(c, message, other);
+                    if (c.enabled && !c.destroyed) EngineRuntime.Send(c, message, other);
         }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius)
