@@ -24,6 +24,7 @@ namespace GameHost
             Application.persistentDataPath = dataDir;
             AudioSource.played.Clear();
             AdsRecord.Shown.Clear();
+            adsSeen = soundsSeen = 0;
             if (seed.HasValue) UnityEngine.Random.InitState(seed.Value);
             EngineRuntime.RegisterScene(0, "Game", GameScene.Build);
             EngineRuntime.RegisterScene(1, "Map", MapScene.Build);
@@ -63,7 +64,8 @@ namespace GameHost
                     Finger(F(2), false); EngineRuntime.Frame();
                     break;
                 case "press":
-                    if (!Press(string.Join(" ", w.Skip(1)))) return "no such button: " + string.Join(" ", w.Skip(1)) + "\n";
+                    string name = string.Join(" ", w.Skip(1));
+                    if (!Press(name)) return "no such button: " + name + "\n";
                     EngineRuntime.Frame();
                     break;
                 case "swipe":
@@ -142,8 +144,6 @@ namespace GameHost
                     if (t.enabled && t.text != "") sb.AppendLine(g.name + ": " + t.text);
             sb.AppendLine("buttons: " + string.Join(", ", Buttons().Select(b =>
                 b.label + (b.g.GetComponent<Button>() is Button x && !x.interactable ? " (off)" : ""))));
-            if (adsSeen > AdsRecord.Shown.Count) adsSeen = 0;
-            if (soundsSeen > AudioSource.played.Count) soundsSeen = 0;
             sb.AppendLine("ads: " + string.Join(", ", AdsRecord.Shown.Skip(adsSeen)));
             sb.AppendLine("sounds: " + string.Join(", ", AudioSource.played.Skip(soundsSeen)));
             adsSeen = AdsRecord.Shown.Count;

@@ -23,7 +23,6 @@ namespace DG.Tweening
         internal TweenCallback onStart, onUpdate, onComplete;
 
         public void Play() { playing = true; TweenRunner.Add(this); }
-        public void Kill() { killed = true; }
 
         internal void Advance(float dt)
         {
@@ -59,24 +58,17 @@ namespace DG.Tweening
     {
         public static Tweener DOScale(this Transform target, float endValue, float duration) => target.DOScale(Vector3.one * endValue, duration);
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration) =>
-            To(target, duration, () => target.localScale, v => target.localScale = v, endValue);
+            To(target, duration, () => target.localScale, v => target.localScale = v, Vector3.Lerp, endValue);
         internal static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration) =>
-            To(target, duration, () => target.localPosition, v => target.localPosition = v, endValue);
-        static Tweener To(Transform target, float duration, Func<Vector3> get, Action<Vector3> set, Vector3 endValue)
+            To(target, duration, () => target.localPosition, v => target.localPosition = v, Vector3.Lerp, endValue);
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration) =>
+            To(target, duration, () => target.rotation, v => target.rotation = v, Quaternion.Slerp, Quaternion.Euler(endValue));
+        static Tweener To<T>(Transform target, float duration, Func<T> get, Action<T> set, Func<T, T, float, T> between, T endValue)
         {
-            Vector3 from = get();
+            T from = get();
             var t = new Tweener { target = target, duration = duration };
             t.capture = () => from = get();
-            t.apply = k => set(Vector3.Lerp(from, endValue, k));
-            TweenRunner.Add(t);
-            return t;
-        }
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration)
-        {
-            Quaternion from = target.rotation, to = Quaternion.Euler(endValue);
-            var t = new Tweener { target = target, duration = duration };
-            t.capture = () => from = target.rotation;
-            t.apply = k => target.rotation = Quaternion.Slerp(from, to, k);
+            t.apply = k => set(between(from, endValue, k));
             TweenRunner.Add(t);
             return t;
         }

@@ -85,16 +85,16 @@ namespace UnityEngine
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         internal static void Clear() => touching.Clear();
 
-        static List<Collider> Live() => EngineRuntime.AllObjects().Where(g => g.activeInHierarchy)
-            .SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToList();
+        static List<GameObject> Active() => EngineRuntime.AllObjects().Where(g => g.activeInHierarchy).ToList();
+        static List<Collider> Live(List<GameObject> active) => active.SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToList();
 
         internal static void Step(float dt)
         {
-            var bodies = EngineRuntime.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToList();
-            foreach (var rb in bodies)
+            var active = Active();
+            foreach (var rb in active.SelectMany(g => g.components.OfType<Rigidbody>()))
                 if (!rb.isKinematic) rb.position += rb.velocity * dt;
 
-            var colliders = Live();
+            var colliders = Live(active);
             var body = colliders.ToDictionary(c => c, c => c.attachedRigidbody);
             int n = colliders.Count;
             var rbs = colliders.Select(c => body[c]).ToArray();
@@ -152,7 +152,7 @@ namespace UnityEngine
 
         public static Collider[] OverlapSphere(Vector3 position, float radius)
         {
-            return Live().Where(c =>
+            return Live(Active()).Where(c =>
             {
                 var b = c.bounds;
                 var p = new Vector3(Mathf.Clamp(position.x, b.min.x, b.max.x), Mathf.Clamp(position.y, b.min.y, b.max.y), Mathf.Clamp(position.z, b.min.z, b.max.z));
