@@ -42,9 +42,12 @@ namespace GameHost
             // The shop comes first: MyShop builds its items on Start, before scr_Game's first check.
             var player = BuildPlayer();
             var shop = BuildShop(player, sounds);
+            // The UI canvas comes before the GameManager: scr_LevelBar.Start sets a bonus level's
+            // reward to 100 first, then scr_Game.Start draws the 150-199 that is shown and paid.
+            var can = Obj("Canvas", null, typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler), typeof(scr_Canvas));
             var game = Obj("GameManager", null).AddComponent<scr_Game>();
             player.scr_game = game;
-            BuildUi(game, perm, sounds, shop, coinCam);
+            BuildUi(game, can, perm, sounds, shop, coinCam);
             BuildLevel(game);
             game.perm_ = perm;
             game.playcamera = cam;
@@ -145,9 +148,8 @@ namespace GameHost
             return shop;
         }
 
-        static void BuildUi(scr_Game game, scr_Perm perm, scr_Sounds sounds, scr_Shop shop, GameObject coinCam)
+        static void BuildUi(scr_Game game, GameObject can, scr_Perm perm, scr_Sounds sounds, scr_Shop shop, GameObject coinCam)
         {
-            var can = Obj("Canvas", null, typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler), typeof(scr_Canvas));
             Transform c = can.transform;
             game.can = can;
             game.can2 = Obj("Canvas2", null, typeof(RectTransform), typeof(Canvas));

@@ -76,6 +76,17 @@ public class GameJobsTests
     }
 
     [Fact]
+    public void BonusLevelPaysTheRewardThatItsWinPanelShows()
+    {
+        Saved.Level(4);
+        Play.WinLevel();
+        int shown = int.Parse(scr_Game.instance.txt_endCrystal.text);
+        Assert.InRange(shown, 150, 199);
+        Play.ClaimPlainly();
+        Assert.Equal(shown, scr_Perm.i_gems);
+    }
+
+    [Fact]
     public void KeyLevelsAddAKeyBeforeTheWinPanel()
     {
         Saved.Level(2);
