@@ -26,9 +26,6 @@ public class Chest : MonoBehaviour
 
     public void OpenChest()
     {
-        // Counted before the key and open checks, so presses that return early also count toward
-        // 9.
-        chestNum += 1;
         // No key means no open. An opened chest stays opened and leaves GetChests.
         if (mp.keyCount <= 0) return;
         if (!isOpen)
@@ -41,11 +38,13 @@ public class Chest : MonoBehaviour
         }
 
         mp.keyCount--;
+        // Counted after the key and open checks, so only presses that open a chest count toward 9.
+        chestNum += 1;
 
         animator.SetTrigger("Open");
 
         rewImg.GetComponent<DOTweenAnimation>().tween.Play();
-        // The ninth counted press grants the panel's chosen skin instead of coins.
+        // The ninth opened chest grants the panel's chosen skin instead of coins.
         if (chestNum == 9)
         {
             bigRewardImage.gameObject.SetActive(true);

@@ -460,13 +460,14 @@ public class scr_Game : MonoBehaviour
         }
         if (x5)
         {
-            // The video callback may fire after the lines below have already credited
-            // i_getCrystal, so the x5 multiplier only reaches scr_Perm.i_gems if the callback
-            // completes first.
+            // The video callback fires when the video closes, after the lines below have credited
+            // the base reward, so it credits and counts up the other four shares itself.
+            int reward = i_getCrystal;
             SDK.GetInstence().ShowADVideo(delegate
             {
-
-                i_getCrystal *= 5;
+                i_getCrystal += reward * 4;
+                scr_Perm.i_gems += reward * 4;
+                scr_Perm.Save();
             }, delegate
             {
             });
@@ -858,7 +859,7 @@ public class scr_Game : MonoBehaviour
     }
     void Update()
     {
-        ChangeCoins();
+        if (!bl_crystalAnim) ChangeCoins();
         if (Input.GetKeyDown(KeyCode.A))
         {
             bl_waitEnd = true;

@@ -340,7 +340,7 @@ public class scr_Perm : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + "/data2.dat"))
         {
             BinaryFormatter bF = new BinaryFormatter();
-            FileStream fS = File.Open(Application.persistentDataPath + "/data2.dat", FileMode.Open);
+            using FileStream fS = File.Open(Application.persistentDataPath + "/data2.dat", FileMode.Open);
 
             Data data = (Data)bF.Deserialize(fS);
 

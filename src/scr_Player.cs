@@ -106,7 +106,7 @@ public class scr_Player : MonoBehaviour
         }
         else
         {
-            playerSpeed = 50;
+            playerSpeed = 50 + scr_Perm.difficulty;
         }
 
         if (((RectTransform)FreeUse.ins.transform.parent).gameObject.activeSelf)

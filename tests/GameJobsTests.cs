@@ -59,7 +59,7 @@ public class GameJobsTests
     }
 
     [Fact]
-    public void ClaimTimesFivePaysFiveRewardsThenTheNextLevelStarts()
+    public void ClaimTimesFivePaysFiveRewardsThenTheNextLevelStartsFaster()
     {
         Play.Start();
         string screen = Play.WinLevel();
@@ -73,6 +73,9 @@ public class GameJobsTests
         Assert.Contains("txt_level: 第 2 关", screen);
         Assert.Contains("coin", screen);
         Assert.Equal(5 * reward, scr_Perm.i_gems);
+        Assert.Equal(51, scr_Player.playerSpeed);
+        Play.WinLevel();
+        Assert.True(scr_Game.obj_winS.activeSelf);
     }
 
     [Fact]
@@ -122,16 +125,21 @@ public class GameJobsTests
         Assert.InRange(scr_Perm.i_gems - gems, 150, 300);
         Assert.Contains("but_ExtraKeys", Host.Screen());
         Host.Do("press Chest4");
+        Host.Do("press Chest1");
         Assert.False(Play.Find("Chest4").GetComponent<Chest>().isOpen);
         Host.Do("press but_ExtraKeys");
         Assert.Equal(3, Play.Find("chestPanel").GetComponent<MyChestPanel>().keyCount);
-        Chest.chestNum = 8;
-        Host.Do("press Chest5");
+        for (int i = 4; i <= 6; i++) Host.Do("press Chest" + i);
+        Host.Wait(2.5f);
+        Assert.Contains("Giggle", Play.Find("Chest9").GetComponent<Animator>().triggers);
+        Host.Do("press but_ExtraKeys");
+        Host.Do("press Chest7");
+        Host.Do("press Chest8");
+        Assert.DoesNotContain(MyChestPanel.bigRewSkinID, scr_Shop.skins);
+        Host.Do("press Chest9");
         Assert.Contains(MyChestPanel.bigRewSkinID, scr_Shop.skins);
         Assert.InRange(MyChestPanel.bigRewSkinID, 12, 17);
         Assert.Contains("bigReward: NEW SKIN", Host.Screen());
-        Host.Wait(2.5f);
-        Assert.Contains("Giggle", Play.Find("Chest9").GetComponent<Animator>().triggers);
         Host.Do("press but_NoThanksChest");
         Assert.Contains("txt_level: 第 4 关", Host.Screen());
         Assert.Empty(Debug.exceptions);

@@ -1,9 +1,11 @@
 // Stand-in for the game's ad services (SDK, ADType, AdsControl). No ad is fetched or shown: each
 // request is recorded in Shown, where the host and the tests read it. A rewarded video plays to
-// its end and calls its first callback; VideosUnavailable, set only by a test's own call, makes
-// videos unavailable: then the second callback runs and GetRewardAvailable answers false.
+// its end and calls its first callback on the next frame, when it closes; VideosUnavailable, set
+// only by a test's own call, makes videos unavailable: then the second callback runs and
+// GetRewardAvailable answers false.
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 public enum ADType
 {
@@ -32,7 +34,18 @@ public class SDK
     {
         if (AdsRecord.VideosUnavailable) { AdsRecord.Shown.Add("video unavailable"); onFailed?.Invoke(); return; }
         AdsRecord.Shown.Add("rewarded video");
-        onRewarded?.Invoke();
+        new GameObject("rewarded video").AddComponent<VideoEnd>().onEnd = onRewarded;
+    }
+}
+
+// The video on screen: it closes on the frame after it starts.
+class VideoEnd : MonoBehaviour
+{
+    public Action onEnd;
+    void Update()
+    {
+        Destroy(gameObject);
+        onEnd?.Invoke();
     }
 }
 

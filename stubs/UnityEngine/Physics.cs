@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine's physics, in plain form: a Rigidbody moves by its velocity each
 // fixed step (forces change the velocity; no gravity, bounce or friction), a moving body's solid
-// colliders push the bodies that they run into out of their way on the ground plane, and trigger
-// messages (OnTriggerEnter, OnTriggerStay) come where axis-aligned collider boxes overlap, when
-// one side is a trigger and one side has a Rigidbody. A mass of 0 or less counts as 1.
+// colliders push the bodies no heavier than itself that they run into out of their way on the
+// ground plane, and trigger messages (OnTriggerEnter, OnTriggerStay) come where axis-aligned
+// collider boxes overlap, when one side is a trigger and one side has a Rigidbody. For forces a
+// mass of 0 or less counts as 1.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -107,7 +108,7 @@ namespace UnityEngine
                 for (int j = 0; j < n; j++)
                 {
                     Rigidbody other = rbs[j];
-                    if (colliders[j].isTrigger || other == null || other == mover || other.isKinematic) continue;
+                    if (colliders[j].isTrigger || other == null || other == mover || other.isKinematic || other.mass > mover.mass) continue;
                     Bounds ba = boxes[i], bb = boxes[j];
                     if (!ba.Intersects(bb)) continue;
                     // Out of the way along the shorter overlap on the ground plane.
