@@ -1,4 +1,4 @@
-// The components that do one thing each (JOBS 16, 19-21, 23-26), on GameObjects of their own.
+// The components that do one thing each, on GameObjects of their own.
 using System;
 using System.Linq;
 using DG.Tweening;

@@ -1,4 +1,4 @@
-// The run and the cup (JOBS 4-8): steering, stages passed or failed, the revive, the win.
+// The run and the cup: steering, stages passed or failed, the revive, the win.
 using System.Linq;
 using GameHost;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Level set-up (JOBS 1): stages, scenery and collectables by level, the level bar.
+// Level set-up: stages, scenery and collectables by level, the level bar.
 using System.Linq;
 using GameHost;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The skin shop and the map (JOBS 17, 22), and a whole session through the host (JOBS 18).
+// The skin shop and the map, and a whole session through the host.
 using System.Linq;
 using GameHost;
 using UnityEngine;

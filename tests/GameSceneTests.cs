@@ -1,10 +1,10 @@
-// Scene 0's jobs around the run, played through the host's commands (JOBS 2, 3, 7, 9-15).
+// Scene 0 around the run, played through the host's commands.
 using System.Linq;
 using GameHost;
 using UnityEngine;
 using Xunit;
 
-public class GameJobsTests
+public class GameSceneTests
 {
     [Fact]
     public void FirstLaunchShowsTheLogoThenTheLevelBarOnLaterOnes()
