@@ -613,8 +613,8 @@ public class scr_Game : MonoBehaviour
         // The cup goes 6 units beyond the far end of the ground, the marker 10.5 beyond, and child
         // 2 is 4.5 short of it.
         scr_cup[i].transform.localPosition = new Vector3(scr_cup[i].transform.localPosition.x, scr_cup[i].transform.localPosition.y, tr_new.GetChild(0).localScale.z / 2 + 5 + 1f);
-        tr_new.GetChild(3).GetChild(0).localPosition = new Vector3(tr_new.GetChild(3).GetChild(0).transform.localPosition.x, tr_new.GetChild(3).GetChild(0).transform.localPosition.y, tr_new.GetChild(0).localScale.z / 2 + 10f + 0.5f);
-        tr_new.GetChild(2).localPosition = new Vector3(tr_new.GetChild(2).transform.localPosition.x, tr_new.GetChild(2).transform.localPosition.y, tr_new.GetChild(0).localScale.z / 2 - 5 + 0.5f);
+        tr_new.GetChild(3).GetChild(0).localPosition = new Vector3(tr_new.GetChild(3).GetChild(0).localPosition.x, tr_new.GetChild(3).GetChild(0).localPosition.y, tr_new.GetChild(0).localScale.z / 2 + 10f + 0.5f);
+        tr_new.GetChild(2).localPosition = new Vector3(tr_new.GetChild(2).localPosition.x, tr_new.GetChild(2).localPosition.y, tr_new.GetChild(0).localScale.z / 2 - 5 + 0.5f);
         // The side rails are shifted outward by half the scaled bridge width, and their length is
         // scaled by the same ratio as the ground.
         Vector3 v = tr_new.GetChild(0).localScale.x / 2 * Vector3.left;
@@ -805,9 +805,9 @@ public class scr_Game : MonoBehaviour
             if (SpawnHouse() == 0 && SpawnForest() == 0)
                 tr_temp = Instantiate(pref_end[Random.Range(0, pref_end.Length)].transform);
             else if (SpawnHouse() == 1 || SpawnHouse() == 2)
-                tr_temp = Instantiate(pref_endHouse[Random.Range(0, pref_endHouse.Length)].transform).transform;
+                tr_temp = Instantiate(pref_endHouse[Random.Range(0, pref_endHouse.Length)].transform);
             else if (SpawnForest() != 0)
-                tr_temp = Instantiate(pref_endForest[Random.Range(0, pref_endForest.Length)].transform).transform;
+                tr_temp = Instantiate(pref_endForest[Random.Range(0, pref_endForest.Length)].transform);
             if (i == 0)
                 v3_spawnPos.z += tr_temp.localScale.z / 2 + tr_preStage.localScale.z / 2 + 10;
             else

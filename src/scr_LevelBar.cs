@@ -26,7 +26,7 @@ public class scr_LevelBar : MonoBehaviour
 
             for (int i = 0; i < scr_Perm.i_stages; i++)
             {
-                Transform ima_now = ((GameObject)Instantiate(pref_levelImg)).transform;
+                Transform ima_now = Instantiate(pref_levelImg).transform;
                 img_level[i] = ima_now.GetComponent<Image>();
                 ima_now.SetParent(this.transform, false);
                 v3 = new Vector3(f_now + x * i, 0f, 0f);
@@ -40,7 +40,7 @@ public class scr_LevelBar : MonoBehaviour
 
             for (int i = 0; i < scr_Perm.i_stages; i++)
             {
-                Transform ima_now = ((GameObject)Instantiate(pref_levelImg)).transform;
+                Transform ima_now = Instantiate(pref_levelImg).transform;
                 img_level[i] = ima_now.GetComponent<Image>();
                 ima_now.SetParent(this.transform, false);
                 v3 = new Vector3(f + x * i, 0f, 0f);

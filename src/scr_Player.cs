@@ -109,7 +109,7 @@ public class scr_Player : MonoBehaviour
             playerSpeed = 50 + scr_Perm.difficulty;
         }
 
-        if (((RectTransform)FreeUse.ins.transform.parent).gameObject.activeSelf)
+        if (FreeUse.ins.transform.parent.gameObject.activeSelf)
         {
             return;
         }
