@@ -56,11 +56,9 @@ public class Chest : MonoBehaviour
         else
         {
             // 0 or 1 gives 50 or 100 coins.
-            int rewardCoin = Random.Range(0, 2);
-            rewardCoin = rewardCoin * 50 + 50;
+            int rewardCoin = Random.Range(0, 2) * 50 + 50;
             
-            // The clamp always yields 20.
-            scr_Game.instance.CoinFX(Mathf.Clamp(20, 0, 20), 1);
+            scr_Game.instance.CoinFX(20, 1);
             scr_Perm.i_gems += rewardCoin;
             scr_Game.ChangeCoins();
             // Saves right away so the coins persist.

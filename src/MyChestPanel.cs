@@ -53,8 +53,7 @@ public class MyChestPanel : MonoBehaviour
             }
         }
 
-        bigRewSkinID = UnityEngine.Random.Range(0, rewardIds.Count);
-        bigRewSkinID = rewardIds[bigRewSkinID];
+        bigRewSkinID = rewardIds[UnityEngine.Random.Range(0, rewardIds.Count)];
 
         // Skin ids 12 to 17 map to icons 0 to 5.
         bigImg.sprite = MyShop.instance.playerIcons3[bigRewSkinID - 12];

@@ -212,13 +212,11 @@ public class MyShop : MonoBehaviour
     IEnumerator Unlock(Transform t)
     {
         List<MyShopItem> myShops = new List<MyShopItem>();
-        MyShopItem[] mds = t.GetComponentsInChildren<MyShopItem>();
-
-        foreach (MyShopItem mds2 in mds)
+        foreach (MyShopItem item in t.GetComponentsInChildren<MyShopItem>())
         {
-            if (!mds2.button.interactable)
+            if (!item.button.interactable)
             {
-                myShops.Add(mds2);
+                myShops.Add(item);
             }
         }
         while (myShops.Count >= 1)
@@ -280,11 +278,9 @@ public class MyShop : MonoBehaviour
     /// </summary>
     public bool IsUnlockAll(Transform t)
     {
-        MyShopItem[] mds = t.GetComponentsInChildren<MyShopItem>();
-
-        foreach (MyShopItem mds2 in mds)
+        foreach (MyShopItem item in t.GetComponentsInChildren<MyShopItem>())
         {
-            if (!mds2.button.interactable)
+            if (!item.button.interactable)
                 return false;
         }
         return true;

@@ -64,10 +64,9 @@ public class MyShopItem : MonoBehaviour
     {
         // Searches from the grandparent, so outlines in sibling panels are cleared too and only
         // one item stays highlighted.
-        MyShopItem[] mds = transform.parent.parent.GetComponentsInChildren<MyShopItem>();
-        foreach (MyShopItem mds2 in mds)
+        foreach (MyShopItem item in transform.parent.parent.GetComponentsInChildren<MyShopItem>())
         {
-            mds2.SelectedOutline.GetComponent<Image>().color = unSelectC;
+            item.SelectedOutline.GetComponent<Image>().color = unSelectC;
         }
         SelectedOutline.GetComponent<Image>().color = selectedC;
     }

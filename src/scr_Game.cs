@@ -677,10 +677,9 @@ public class scr_Game : MonoBehaviour
             tr = Instantiate(obj_balls5[Random.Range(0, obj_balls5.Length)]).transform;
         v3_spawnPos.y = 1;
 
-        MeshFilter[] m = tr.GetComponentsInChildren<MeshFilter>();
         // One model is picked per stage, so all balls in a stage share the same mesh.
         var modelIndex = Random.Range(0, currentModels.Count);
-        foreach (var item in m)
+        foreach (var item in tr.GetComponentsInChildren<MeshFilter>())
         {
             // Balls on the bonus stage become crystals, while enemies, bombs and decorations keep
             // their meshes.

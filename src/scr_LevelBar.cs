@@ -17,7 +17,6 @@ public class scr_LevelBar : MonoBehaviour
     {
         img_level = new Image[scr_Perm.i_stages];
         float x = 98f;
-        Vector3 v3 = new Vector3();
 
         if (scr_Perm.i_stages % 2 /* 判断奇偶*/ == 0)
         {
@@ -29,8 +28,7 @@ public class scr_LevelBar : MonoBehaviour
                 Transform ima_now = Instantiate(pref_levelImg).transform;
                 img_level[i] = ima_now.GetComponent<Image>();
                 ima_now.SetParent(this.transform, false);
-                v3 = new Vector3(f_now + x * i, 0f, 0f);
-                ima_now.localPosition = v3;
+                ima_now.localPosition = new Vector3(f_now + x * i, 0f, 0f);
             }
         }
         else
@@ -43,8 +41,7 @@ public class scr_LevelBar : MonoBehaviour
                 Transform ima_now = Instantiate(pref_levelImg).transform;
                 img_level[i] = ima_now.GetComponent<Image>();
                 ima_now.SetParent(this.transform, false);
-                v3 = new Vector3(f + x * i, 0f, 0f);
-                ima_now.localPosition = v3;
+                ima_now.localPosition = new Vector3(f + x * i, 0f, 0f);
                 jj++;
             }
         }

@@ -10,8 +10,6 @@ public class scr_Notification : MonoBehaviour
     {
         if (isPause)
         {   
-            string t1 = title;
-            string c1 = content;
             if (scr_Perm.pushnotstart == false)
             {
                 return;

@@ -85,17 +85,7 @@ public class scr_Perm : MonoBehaviour
     /// <returns></returns>
     public bool CheckNet()
     {
-        bool b = false;
-        if (AdsControl.Instance.GetRewardAvailable())
-        {
-            b = true;
-        }
-        else
-        {
-            b = false;
-        }
-
-        return b;
+        return AdsControl.Instance.GetRewardAvailable();
     }
 
     /// <summary>
@@ -189,8 +179,7 @@ public class scr_Perm : MonoBehaviour
 
     void SetEnvironment()
     {
-        int i = 6;
-        environment = i_level % (i * 5) / 5;
+        environment = i_level % (6 * 5) / 5;
 
         if (environment == 0)
         {
@@ -356,7 +345,6 @@ public class scr_Perm : MonoBehaviour
 
             pushnotstart = data.pushnotstart;
             accept = data.accept;
-            fS.Close();
         }
     }
 
