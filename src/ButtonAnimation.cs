@@ -6,7 +6,7 @@ public class ButtonAnimation : MonoBehaviour
 {
     public Vector3 defaultLocalScale;
     public Button button;
-    private Tweener twenner;
+    private Tweener tweener;
     public bool isOpenSetting;
 
     // Use this for initialization
@@ -19,7 +19,7 @@ public class ButtonAnimation : MonoBehaviour
     void OnEnable()
     {
         // Kills any tweens on this transform left running from before it was disabled.
-        if(twenner != null)
+        if(tweener != null)
             transform.DOKill();
     }
     void OnUpdateWorldBuilder(int level)
@@ -42,7 +42,7 @@ public class ButtonAnimation : MonoBehaviour
             return;
         button.interactable = true;
     }
-    void SetInterectable()
+    void SetInteractable()
     {
         if (button == null)
             button = GetComponent<Button>();
@@ -53,7 +53,7 @@ public class ButtonAnimation : MonoBehaviour
         }
     }
 
-    void SetNonInterectable()
+    void SetNonInteractable()
     {
         if (button == null)
             button = GetComponent<Button>();
@@ -85,23 +85,23 @@ public class ButtonAnimation : MonoBehaviour
         }
 
             // Kills a press tween that is still running so presses do not stack.
-            if (twenner != null)
+            if (tweener != null)
                 transform.DOKill();
 
         // Shrinks to 0.85 and back in 0.2 s total. SetUpdate(true) ignores timeScale, so it also
         // animates while paused.
-        twenner = transform.DOScale(defaultLocalScale*0.85f,0.1f).SetUpdate(true).SetLoops(2, LoopType.Yoyo)
+        tweener = transform.DOScale(defaultLocalScale*0.85f,0.1f).SetUpdate(true).SetLoops(2, LoopType.Yoyo)
         .OnStart(() => {
             // The button stays non-interactive during the pulse, so a second click cannot toggle
             // mid-animation.
-            SetNonInterectable();
+            SetNonInteractable();
         }).OnUpdate(() => {
         }).OnComplete(() => {
             transform.GetComponentInChildren<DOTweenAnimation>().DOPause();
-            SetInterectable();
+            SetInteractable();
             // Resets the exact scale after the yoyo and clears the handle for the next press.
             transform.localScale = defaultLocalScale;
-            twenner = null;
+            tweener = null;
         });
     }
 

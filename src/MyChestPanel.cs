@@ -26,7 +26,7 @@ public class MyChestPanel : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        StartCoroutine(GL());
+        StartCoroutine(GiggleLoop());
     }
     void OnEnable()
     {
@@ -100,7 +100,7 @@ public class MyChestPanel : MonoBehaviour
     /// <summary>
     /// Every 1.5 s, unopened chests giggle one after another, interTime apart.
     /// </summary>
-    IEnumerator GL()
+    IEnumerator GiggleLoop()
     {
         while (true)
         {
@@ -131,7 +131,7 @@ public class MyChestPanel : MonoBehaviour
         // Restarts the giggle cycle so the opened chest drops out of the list. This stops every
         // coroutine on this component.
         StopAllCoroutines();
-        StartCoroutine(GL());
+        StartCoroutine(GiggleLoop());
         // An enabled key image marks a spent key. At 0, the key row is hidden and the extra-keys
         // button is shown.
         switch (keyCount)

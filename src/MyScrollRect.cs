@@ -100,25 +100,25 @@ public class MyScrollRect : ScrollRect // 需要使用ScrollRect类，所以引�
             default:
                 break;
             case 0:
-                StartCoroutine(enumerator(new Vector2(20, 0)));
+                StartCoroutine(MoveContent(new Vector2(20, 0)));
                 break;
             case 1:
-                StartCoroutine(enumerator(new Vector2(-911, 0)));
+                StartCoroutine(MoveContent(new Vector2(-911, 0)));
                 break;
             case 2:
-                StartCoroutine(enumerator(new Vector2(-1820, 0)));
+                StartCoroutine(MoveContent(new Vector2(-1820, 0)));
                 break;
 
         }
     }
-    private IEnumerator enumerator(Vector2 vector)
+    private IEnumerator MoveContent(Vector2 target)
     {
-        while (Vector2.Distance(vector, content.anchoredPosition) >= 0.05f)
+        while (Vector2.Distance(target, content.anchoredPosition) >= 0.05f)
         {
 
             // With speed 1000 the factor is above 1 at normal frame rates. Lerp clamps it, so the
             // content jumps to the target in one frame.
-            content.anchoredPosition = Vector2.Lerp(content.anchoredPosition, vector, Time.deltaTime * speed);
+            content.anchoredPosition = Vector2.Lerp(content.anchoredPosition, target, Time.deltaTime * speed);
             yield return null;
         }
     }

@@ -211,21 +211,21 @@ public class MyShop : MonoBehaviour
     /// </summary>
     IEnumerator Unlock(Transform t)
     {
-        List<MyShopItem> myShops = new List<MyShopItem>();
+        List<MyShopItem> lockedItems = new List<MyShopItem>();
         foreach (MyShopItem item in t.GetComponentsInChildren<MyShopItem>())
         {
             if (!item.button.interactable)
             {
-                myShops.Add(item);
+                lockedItems.Add(item);
             }
         }
-        while (myShops.Count >= 1)
+        while (lockedItems.Count >= 1)
         {
-            int r = UnityEngine.Random.Range(0, myShops.Count);
+            int r = UnityEngine.Random.Range(0, lockedItems.Count);
 
             {
 
-                MyShopItem myShopItem = myShops[r];
+                MyShopItem myShopItem = lockedItems[r];
                 bool goon = false;
                 myShopItem.transform.DOScale(1.2f, 0.2f).SetAutoKill(true).OnComplete(() =>
                 {
@@ -235,7 +235,7 @@ public class MyShop : MonoBehaviour
                 // goon is set after the 0.2 s scale-up, so each step lasts about 0.2 s plus a
                 // frame.
                 yield return new WaitUntil(() => goon);
-                if (myShops.Count == 1)
+                if (lockedItems.Count == 1)
                 {
                     // Skins below index 6 go through ss.CoinUnlock. Others are added to
                     // scr_Shop.skins directly.
@@ -253,7 +253,7 @@ public class MyShop : MonoBehaviour
 
                 }
             }
-            myShops.RemoveAt(r);
+            lockedItems.RemoveAt(r);
             yield return null;
 
         }

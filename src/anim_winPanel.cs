@@ -11,7 +11,7 @@ public class anim_winPanel : MonoBehaviour
     public GameObject obj_NoThanks;
     public GameObject Restart_bt;
 
-    bool b;
+    bool shown;
     
 
 
@@ -24,14 +24,14 @@ public class anim_winPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// b makes this run once per enable, and OnDisable clears it. On a win the no-thanks button
-    /// appears after 4 s.
+    /// shown makes this run once per enable, and OnDisable clears it. On a win the no-thanks
+    /// button appears after 4 s.
     /// </summary>
     void LateUpdate()
     {
-        if (!b)
+        if (!shown)
         {
-            b = true;
+            shown = true;
             if (win)
             {
                 SDK.ShowAD(ADType.获胜横幅);
@@ -49,7 +49,7 @@ public class anim_winPanel : MonoBehaviour
 
     void OnDisable()
     {
-        b = false;
+        shown = false;
     }
 
     public void nothanks()

@@ -4,7 +4,7 @@ public class scr_BOOM : MonoBehaviour
 {
     Transform tr;
 
-    Vector3 v30, v31;
+    Vector3 v3_right, v3_left;
 
     public float radius = 200F;
     public float speed = 30f;
@@ -24,13 +24,12 @@ public class scr_BOOM : MonoBehaviour
     {
         tr = transform;
 
-        // v30 is the right end and v31 the left end, moveDist apart and centred on the start
-        // position.
-        v30 = tr.localPosition;
-        v31 = v30;
+        // The two ends lie moveDist apart, centred on the start position.
+        v3_right = tr.localPosition;
+        v3_left = v3_right;
 
-        v31.x -= moveDist / 2;
-        v30.x += moveDist / 2;
+        v3_left.x -= moveDist / 2;
+        v3_right.x += moveDist / 2;
 
         // Random start direction and speed keep obstacles out of step.
         bl_hin = Random.Range(0, 2) == 1 ? true : false;
@@ -49,13 +48,13 @@ public class scr_BOOM : MonoBehaviour
             {
                 // Lerp eases in and never quite arrives, so direction flips within 0.25 of each
                 // end.
-                tr.localPosition = Vector3.Lerp(tr.localPosition, v30, speed * Time.deltaTime);
-                if (tr.localPosition.x >= v30.x - 0.25f) { bl_hin = false; }
+                tr.localPosition = Vector3.Lerp(tr.localPosition, v3_right, speed * Time.deltaTime);
+                if (tr.localPosition.x >= v3_right.x - 0.25f) { bl_hin = false; }
             }
             else
             {
-                tr.localPosition = Vector3.Lerp(tr.localPosition, v31, speed * Time.deltaTime);
-                if (tr.localPosition.x <= v31.x + 0.25f) { bl_hin = true; }
+                tr.localPosition = Vector3.Lerp(tr.localPosition, v3_left, speed * Time.deltaTime);
+                if (tr.localPosition.x <= v3_left.x + 0.25f) { bl_hin = true; }
             }
         }
     }

@@ -43,8 +43,8 @@ public class scr_Game : MonoBehaviour
     public Text modelNameText;
     public Image modelImage;
     public bool waitAD;
-    public bool isu;
-    public bool isu2 = true;
+    public bool keysAdded;
+    public bool waitKey = true;
 
     public void SaveKeys()
     {
@@ -101,21 +101,21 @@ public class scr_Game : MonoBehaviour
         {
             if (scr_Perm.i_level!=1)
             {
-                StartCoroutine(d1());
+                StartCoroutine(CountKey());
                 key1.transform.parent.parent.gameObject.SetActive(true);
-                Vector3 vector31 = new Vector3(coinCamera.transform.position.x, coinCamera.transform.position.y, coinCamera.transform.position.z + 30);
+                Vector3 keyPosition = new Vector3(coinCamera.transform.position.x, coinCamera.transform.position.y, coinCamera.transform.position.z + 30);
 
-                GameObject spawnedCoin = Instantiate(keyPrefab, coinCamera.transform);
-                spawnedCoin.transform.position = vector31;
+                GameObject spawnedKey = Instantiate(keyPrefab, coinCamera.transform);
+                spawnedKey.transform.position = keyPosition;
                 return;
             }
            
         }
-        // isu2 gates the end-of-level countdown in Update; when no key is awarded it must be
+        // waitKey gates the end-of-level countdown in Update; when no key is awarded it must be
         // cleared here, otherwise the win panel never appears.
-        isu2 = false;
+        waitKey = false;
     }
-    IEnumerator d1()
+    IEnumerator CountKey()
     {
         yield return new WaitForSeconds(3f);
         // The incremented count is written to PlayerPrefs before InitKeys runs, because InitKeys
@@ -124,9 +124,9 @@ public class scr_Game : MonoBehaviour
 
         InitKeys();
         yield return new WaitForSeconds(1f);
-        // isu2 is cleared only after the key animation finishes, so the win panel waits about 4
+        // waitKey is cleared only after the key animation finishes, so the win panel waits about 4
         // seconds for the key display.
-        isu2 = false;
+        waitKey = false;
         key1.transform.parent.parent.gameObject.SetActive(false);
     }
     public void InitModel()
@@ -320,7 +320,7 @@ public class scr_Game : MonoBehaviour
     float fl_waitEndTime;
     void Start()
     {
-        isu = false;
+        keysAdded = false;
         // On the first level (i_level 0) the shop and map buttons are hidden.
         if (scr_Perm.i_level + 1 == 1)
         {
@@ -444,15 +444,15 @@ public class scr_Game : MonoBehaviour
         scr_Perm.Save();
     }
 
-    public bool isR;
+    public bool rewardClaimed;
 
     public void winCoin(bool x5)
     {
-        // isR makes the payout run only once per scene, so repeated button taps cannot pay gems
-        // more than once.
-        if (!isR)
+        // rewardClaimed makes the payout run only once per scene, so repeated button taps cannot
+        // pay gems more than once.
+        if (!rewardClaimed)
         {
-            isR = true;
+            rewardClaimed = true;
         }
         else
         {
@@ -873,14 +873,14 @@ public class scr_Game : MonoBehaviour
         {
             if (won)
             {
-                // isu makes AddKeys run only once per win, and isu2 holds off the win panel until
-                // the key sequence has ended.
-                if (!isu)
+                // keysAdded makes AddKeys run only once per win, and waitKey holds off the win panel
+                // until the key sequence has ended.
+                if (!keysAdded)
                 {
-                    isu = true;
+                    keysAdded = true;
                     instance.AddKeys();
                 }
-                if (isu2)
+                if (waitKey)
                 {
                     return;
                 }

@@ -182,7 +182,7 @@ public class scr_Player : MonoBehaviour
         }
     }
 
-    Vector3 v3_ = new Vector3(0, 5, 62);
+    Vector3 v3_launch = new Vector3(0, 5, 62);
     private void OnTriggerEnter(Collider other)
     {
         if (other.tag == "Stop")
@@ -217,7 +217,7 @@ public class scr_Player : MonoBehaviour
     {
         if (!bl_move && other.tag == "Ball")
         {
-            other.GetComponent<Rigidbody>().velocity = v3_;
+            other.GetComponent<Rigidbody>().velocity = v3_launch;
         }
     }
 

@@ -53,16 +53,16 @@ public class scr_Shop : MonoBehaviour
     {
         // Skin 0 must always be owned. The check runs first so that later Starts don't add a
         // second 0 to the static list.
-        bool temp = false;
+        bool hasSkin0 = false;
         foreach (var item in skins)
         {
             if (item == 0)
             {
-                temp = true;
+                hasSkin0 = true;
                 break;
             }
         }
-        if (!temp)
+        if (!hasSkin0)
             skins.Add(0);
         BuildShop();
         

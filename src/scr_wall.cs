@@ -8,7 +8,7 @@ public class scr_wall : MonoBehaviour {
     public float stärke = 1f;
 
     private Transform tr;
-    private Vector3 v30,v31;
+    private Vector3 v3_right,v3_left;
     private bool bl_hin;
     public ParticleSystem ps;
 
@@ -22,12 +22,12 @@ public class scr_wall : MonoBehaviour {
     void Start () {
 
         tr = transform;
-        v30 = tr.position;
-        v31 = v30;
+        v3_right = tr.position;
+        v3_left = v3_right;
         
        
-        v31.x-= moveDist/2;
-        v30.x+= moveDist / 2;
+        v3_left.x-= moveDist/2;
+        v3_right.x+= moveDist / 2;
 	}
 	
 	void Update () {
@@ -36,9 +36,9 @@ public class scr_wall : MonoBehaviour {
         // margin flips direction. bl_hin starts false, so the first move is toward lower x.
         if (bl_hin )
         {
-            tr.position = Vector3.Lerp(tr.position, v30, speed * Time.deltaTime);
+            tr.position = Vector3.Lerp(tr.position, v3_right, speed * Time.deltaTime);
 
-            if (tr.position.x >= v30.x-0.25f)
+            if (tr.position.x >= v3_right.x-0.25f)
             {
                 bl_hin = false;
             }
@@ -47,10 +47,10 @@ public class scr_wall : MonoBehaviour {
         else
         {
 
-            tr.position = Vector3.Lerp(tr.position, v31, speed * Time.deltaTime);
+            tr.position = Vector3.Lerp(tr.position, v3_left, speed * Time.deltaTime);
             
 
-            if (tr.position.x <= v31.x+0.25f)
+            if (tr.position.x <= v3_left.x+0.25f)
             {
                 bl_hin = true;
             }
