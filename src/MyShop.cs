@@ -239,9 +239,7 @@ public class MyShop : MonoBehaviour
                 {
                     // Skins below index 6 go through ss.CoinUnlock. Others are added to
                     // scr_Shop.skins directly.
-                    if (
-                        myShopItem.i < 6
-                    )
+                    if (myShopItem.i < 6)
                     ss.CoinUnlock(myShopItem.i);
                     else
                     scr_Shop.skins.Add(myShopItem.i);

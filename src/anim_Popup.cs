@@ -28,7 +28,7 @@ public class anim_Popup : MonoBehaviour
 		}
 		if (down)
 		{
-			transform.localScale = Vector3.MoveTowards(tr.localScale, Vector3.one * 1f, Time.deltaTime * 3.75f);
+			transform.localScale = Vector3.MoveTowards(tr.localScale, Vector3.one, Time.deltaTime * 3.75f);
 			if (transform.localScale == Vector3.one) down = false;
 		}
 	}

@@ -23,7 +23,7 @@ public class anim_taptostart : MonoBehaviour
 		else
 		{
 			tr.localScale = Vector3.MoveTowards(tr.localScale, Vector3.one, Time.deltaTime * 0.5f);
-			if (tr.localScale == Vector3.one * 1f) { up = true; }
+			if (tr.localScale == Vector3.one) { up = true; }
 		}
 	}
 }

@@ -16,7 +16,7 @@ public class anim_winshine : MonoBehaviour
 	void Update ()
 	{
 		if(bl_left)
-			tr.localEulerAngles += Vector3.forward*(-1)*Time.deltaTime*12;
+			tr.localEulerAngles += Vector3.back*Time.deltaTime*12;
 		else
 			tr.localEulerAngles += Vector3.forward*Time.deltaTime*12;
 	}

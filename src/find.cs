@@ -12,7 +12,7 @@ public class find : MonoBehaviour
          foreach (Transform child in GetComponentsInChildren<Transform>())
                 {
                     // Reading .material gives each renderer its own material instance.
-                    child.GetComponent<Renderer>().material.shader = Shader.Find("Standard");;
+                    child.GetComponent<Renderer>().material.shader = Shader.Find("Standard");
                 }
     }
 

@@ -32,7 +32,7 @@ public class scr_BOOM : MonoBehaviour
         v3_right.x += moveDist / 2;
 
         // Random start direction and speed keep obstacles out of step.
-        bl_hin = Random.Range(0, 2) == 1 ? true : false;
+        bl_hin = Random.Range(0, 2) == 1;
         speed = Random.Range(2f, 3f);
         // Needs at least seven children. The seventh child's renderer is hidden from the start.
         transform.GetChild(6).GetComponent<MeshRenderer>().enabled = false;

@@ -97,7 +97,7 @@ public class scr_Game : MonoBehaviour
 
         // Keys are only awarded when the level index leaves remainder 1 or 3 mod 5, e.g. levels 3,
         // 6, 8, 11; level 1 is excluded by the inner check.
-        if (scr_Perm.i_level % 5 - 1 == 0||scr_Perm.i_level % 5 - 3 == 0)
+        if (scr_Perm.i_level % 5 == 1 || scr_Perm.i_level % 5 == 3)
         {
             if (scr_Perm.i_level!=1)
             {
@@ -510,7 +510,7 @@ public class scr_Game : MonoBehaviour
             bl_animPanelPopup = true;
             bl_animWin = win;
         }
-        else if (!win)
+        else
         {
             if (!perm.revive)
             {
@@ -807,10 +807,7 @@ public class scr_Game : MonoBehaviour
                 tr_temp = Instantiate(pref_endHouse[Random.Range(0, pref_endHouse.Length)].transform);
             else if (SpawnForest() != 0)
                 tr_temp = Instantiate(pref_endForest[Random.Range(0, pref_endForest.Length)].transform);
-            if (i == 0)
-                v3_spawnPos.z += tr_temp.localScale.z / 2 + tr_preStage.localScale.z / 2 + 10;
-            else
-                v3_spawnPos.z += tr_temp.localScale.z / 2 + tr_preStage.localScale.z / 2 + 10;
+            v3_spawnPos.z += tr_temp.localScale.z / 2 + tr_preStage.localScale.z / 2 + 10;
             v3_spawnPos.y = -25.5f;
             tr_temp.position = v3_spawnPos;
         }
@@ -1267,7 +1264,7 @@ public class scr_Game : MonoBehaviour
                 {
                     UnlockModel();
                 }
-                else if ((scr_Perm.i_level % 5 - 1 == 0 || scr_Perm.i_level % 5 - 3 == 0) && scr_Perm.i_level != 1 && MyChestPanel.IsNew())
+                else if ((scr_Perm.i_level % 5 == 1 || scr_Perm.i_level % 5 == 3) && scr_Perm.i_level != 1 && MyChestPanel.IsNew())
                 {
                     OnUnlockBtClick();
                 }

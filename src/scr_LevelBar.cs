@@ -34,7 +34,7 @@ public class scr_LevelBar : MonoBehaviour
         else
         {
             int v = scr_Perm.i_stages / 2;
-            float f = -x * v - 0;
+            float f = -x * v;
 
             for (int i = 0; i < scr_Perm.i_stages; i++)
             {
@@ -59,7 +59,7 @@ public class scr_LevelBar : MonoBehaviour
             img_levelS[scr_Game.stageNow-1].sprite = now_Lve.sprite;
             img_levelS[scr_Game.stageNow-1].color = now_Lve.color;
         }
-        else if(scr_Game.stageNow != img_levelS.Length)
+        else
         {
             img_levelS[scr_Game.stageNow].transform.localScale = new Vector3(1.4f, 1.4f, 1.4f);
             img_levelS[scr_Game.stageNow].sprite = now_Lve.sprite;
@@ -69,7 +69,7 @@ public class scr_LevelBar : MonoBehaviour
 
         if (scr_Game.stageNow != 0)
         {
-            img_levelS[scr_Game.stageNow - 1].transform.localScale = new Vector3(1f, 1f, 1f);
+            img_levelS[scr_Game.stageNow - 1].transform.localScale = Vector3.one;
             img_levelS[scr_Game.stageNow - 1].sprite = now_Lve_out.sprite;
             img_levelS[scr_Game.stageNow - 1].color = now_Lve_out.color;
         }
@@ -101,7 +101,7 @@ public class scr_LevelBar : MonoBehaviour
         img_level[img_level.Length - 1].sprite = Rew_Lve.sprite;
         img_level[img_level.Length - 1].color = Rew_Lve.color;
         Debug.Log("奖励" + (img_level.Length - 1));
-        Debug.Log($"奖励关");
+        Debug.Log("奖励关");
         IsRew = true;
     }
 }

@@ -131,7 +131,6 @@ public class scr_Map : MonoBehaviour
         SDK.GetInstence().ShowADVideo(GetADSRewards, GetADSRewardsCancel);
 
         Debug.Log("看视频");
-        return;
     }
 
     /// <summary>
@@ -147,14 +146,12 @@ public class scr_Map : MonoBehaviour
 
         scr_Perm.Save();
         Check();
-        return;
     }
     /// <summary>
     /// 当广告视频播放失败时
     /// </summary>
     void GetADSRewardsCancel()
     {
-        return;
     }
     public static string TransUnit(int v)
     {

@@ -118,7 +118,7 @@ public class scr_Player : MonoBehaviour
             startInput = Input.mousePosition.x - rb.position.x * sens * (Screen.width / 720f);
             if (!EventSystem.current.currentSelectedGameObject && !scr_Game.bl_start)
             {
-                if ((scr_Perm.i_level + 1) % 4 - 3 == 0 && !isuse)
+                if ((scr_Perm.i_level + 1) % 4 == 3 && !isuse)
                 {
                     isuse = true;
                     FreeUse.ins.ShowFreeUse();

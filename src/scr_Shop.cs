@@ -109,9 +109,9 @@ public class scr_Shop : MonoBehaviour
             //Player
             skinsImPlayer[i] = Instantiate(pref_skins[i]);
             skinsImPlayer[i].transform.SetParent(tr_player, false);
-            skinsImPlayer[i].transform.localPosition = new Vector3(0, 0, 0);
+            skinsImPlayer[i].transform.localPosition = Vector3.zero;
             skinsImPlayer[i].transform.localEulerAngles = new Vector3(0, -180, 0);
-            skinsImPlayer[i].transform.localScale = new Vector3(1, 1, 1);
+            skinsImPlayer[i].transform.localScale = Vector3.one;
             skinsImPlayer[i].SetActive(false);
 
         }
